@@ -21,7 +21,7 @@ namespace yasaCS
 			IntPtr resultPtr;
 			int returnCode = -1;
 			returnCode = getTF(filepath, type, max_len, out resultPtr);
-			outUTF8Str = Encoding.UTF8.GetString(Encoding.Unicode.GetBytes(Marshal.PtrToStringAuto(resultPtr)));
+			outUTF8Str = Encoding.UTF8.GetString(Encoding.Unicode.GetBytes(Marshal.PtrToStringUni(resultPtr)));
 			return returnCode;
 		}
 	}

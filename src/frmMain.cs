@@ -579,7 +579,7 @@ namespace yasaCS
 				}
 				if (parts.Length >= 3)
 				{
-					for (int i = 0; i < parts.Length - 1; i++)
+					for (int i = 1; i < parts.Length - 1; i++)
 					{
 						parts[0] += parts[i];
 					}
@@ -736,7 +736,7 @@ namespace yasaCS
 			chkNumber.Checked = false;
 			chkSymbol.Checked = false;
 			filterBox.Clear();
-			filterView.Clear();
+			filterView.Items.Clear();
 			lvResult.Items.Clear();
 			txtSource.Clear();
 			txtSource.Text = "請在這裡輸入文字";

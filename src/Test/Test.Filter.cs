@@ -195,9 +195,9 @@ namespace yasaCS.Test
             string output;
             w.DoSuffix(filePath, 1, 40, false, out output);
             f.GenerateListView(output);
-            // Checks that a candidate mixing Chinese and Latin survives parsing, since filtering
-            // happens elsewhere.
-            Assert.AreEqual(true, f.strDict.ContainsKey("日文是Japan"));
+            // GenerateListView runs the English filter, which strips the Latin run at the end of
+            // "日文是Japan".
+            Assert.AreEqual(true, f.strDict.ContainsKey("日文是"));
         }
 
         [Test]
