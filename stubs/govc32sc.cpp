@@ -1,6 +1,7 @@
 // Stand-in for govc32sc.dll, the input method's conversion library that GO9.txtToSpeech binds
 // through DllInvoke. Readings come from Debian's rime-data-terra-pinyin, turned into Bopomofo by the
 // spelling rules of rime-data-bopomofo (zhuyin.yaml).
+#include <algorithm>
 #include <cstdlib>
 #include <cstring>
 #include <fstream>
