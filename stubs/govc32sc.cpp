@@ -13,7 +13,7 @@
 
 static const char *RIME_DATA = "/usr/share/rime-data/";
 
-// word -> numbered pinyin, the heaviest reading of each word
+// word -> its heaviest reading in numbered pinyin, with that reading's weight
 static std::unordered_map<std::string, std::pair<std::string, double>> readings;
 static size_t longestWord = 1;
 static std::vector<std::pair<std::regex, std::string>> spellingRules;
@@ -22,7 +22,7 @@ static size_t charLength(const std::string &s, size_t i)
 {
     unsigned char c = s[i];
     size_t n = c < 0xC0 ? 1 : c < 0xE0 ? 2 : c < 0xF0 ? 3 : 4;
-    return n < s.size() - i ? n : s.size() - i;
+    return std::min(n, s.size() - i);
 }
 
 static size_t countChars(const std::string &s)
@@ -96,8 +96,7 @@ extern "C" void GOVOC_install()
         if (found == readings.end())
         {
             readings.emplace(word, std::make_pair(pinyin, weight));
-            size_t length = countChars(word);
-            longestWord = length > longestWord ? length : longestWord;
+            longestWord = std::max(longestWord, countChars(word));
         }
         else if (weight > found->second.second)
             found->second = std::make_pair(pinyin, weight);
