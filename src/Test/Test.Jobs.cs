@@ -92,13 +92,21 @@ namespace yasaCS.Test
             {
                 connection.Open();
                 SQLiteCommand command = connection.CreateCommand();
-                command.CommandText = "INSERT INTO profile (keystrokes,pattern,hits,isCustom,timestamp) VALUES ('ㄒㄩㄝˊ-ㄒㄧ','學習',1,1,0), ('ㄗˋ-ㄐㄧˇ','自己',1,0,@timestamp)";
-                command.Parameters.AddWithValue("@timestamp", 1700000000);
+                command.CommandText = "INSERT INTO profile (keystrokes,pattern,hits,isCustom,timestamp) VALUES (@keystrokes1,@pattern1,@hits,@isCustom1,@timestamp1), (@keystrokes2,@pattern2,@hits,@isCustom2,@timestamp2)";
+                command.Parameters.AddWithValue("@keystrokes1", "ㄒㄩㄝˊ-ㄒㄧ");
+                command.Parameters.AddWithValue("@pattern1", "學習");
+                command.Parameters.AddWithValue("@isCustom1", 1);
+                command.Parameters.AddWithValue("@timestamp1", 0);
+                command.Parameters.AddWithValue("@keystrokes2", "ㄗˋ-ㄐㄧˇ");
+                command.Parameters.AddWithValue("@pattern2", "自己");
+                command.Parameters.AddWithValue("@isCustom2", 0);
+                command.Parameters.AddWithValue("@timestamp2", 1700000000);
+                command.Parameters.AddWithValue("@hits", 1);
                 command.ExecuteNonQuery();
 
                 Find<Button>("clearDatabasebtn").PerformClick();
 
-                command.CommandText = "SELECT group_concat(pattern) FROM profile WHERE pattern IN ('學習','自己')";
+                command.CommandText = "SELECT group_concat(pattern) FROM profile WHERE pattern IN (@pattern1,@pattern2)";
                 Assert.AreEqual("自己", command.ExecuteScalar());
                 Assert.AreEqual("詞庫清除完成。", Find<ListBox>("resultBox").Items[0]);
             }
