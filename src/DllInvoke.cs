@@ -44,8 +44,7 @@ namespace yasaCS
 
 
         /// <summary>
-        /// If the export is missing or cannot be bound, the cast of the plain object placeholder
-        /// throws instead of returning null.
+        /// If the export is missing or cannot be bound, the binding error is thrown to the caller.
         /// </summary>
         public Delegate Invoke(string APIName, Type t)
         {
@@ -63,6 +62,7 @@ namespace yasaCS
 
             catch (Exception )
             {
+                throw;
             }
 
             return (Delegate)obj;

@@ -47,7 +47,7 @@ namespace yasaCS
                 // lookup can be retried, which needs write access to HKLM.
                 if (rkGoing9 == null)
                 {
-                    hkml.CreateSubKey(@"SOFTWARE\SelreLix\Going9");
+                    hkml.CreateSubKey(@"SOFTWARE\SelreLix\Going9")?.Close();
                     rkGoing9 = hkml.OpenSubKey(@"SOFTWARE\SelreLix\Going9", false);
                 }
 
@@ -59,6 +59,7 @@ namespace yasaCS
 
                 //Going9 InstallDir is in computer / HKEY_LOCAL_MACHINE / SOFTWARE / SelreLix / Going9/ InstallDir
                 appPath = rkGoing9.GetValue("InstallDir", CONST_DEFAULT_INSTALL_DIR).ToString();
+                rkGoing9.Close();
 
                 // install dir does not exist, fall back to the application's own folder
                 if (!Directory.Exists(appPath))
@@ -70,7 +71,7 @@ namespace yasaCS
             }
             catch (Exception ex)
             {
-                Console.WriteLine("Go9.GetGoing9InstallDir", ex);
+                Console.WriteLine("Go9.GetGoing9InstallDir: {0}", ex);
             }
             return appPath;
         }
@@ -135,26 +136,30 @@ namespace yasaCS
         /// </summary>
         public bool toDatabase(System.Data.SQLite.SQLiteConnection sqliteConn, string word, out string word2char)
         {
-            System.Data.SQLite.SQLiteCommand sqliteCmd = sqliteConn.CreateCommand();
-            word2char = txtToSpeech(word);
-            sqliteCmd.CommandText = "SELECT * FROM profile WHERE pattern = @pattern";
-            sqliteCmd.Parameters.AddWithValue("@pattern", word ?? "");
-            System.Data.SQLite.SQLiteDataReader sqlite_datareader = sqliteCmd.ExecuteReader();
-            // word doesn't exist
-            if (!sqlite_datareader.Read())
+            using (System.Data.SQLite.SQLiteCommand sqliteCmd = sqliteConn.CreateCommand())
             {
-                // The reader must be closed before the same command is reused for the insert.
-                sqlite_datareader.Close();
-                sqliteCmd.CommandText = "INSERT INTO profile (keystrokes,pattern,hits,isCustom,timestamp) VALUES (@keystrokes,@pattern,1,1,0);";
-                sqliteCmd.Parameters.AddWithValue("@keystrokes", word2char ?? "");
-                sqliteCmd.ExecuteNonQuery();
-                return true;
+                word2char = txtToSpeech(word);
+                sqliteCmd.CommandText = "SELECT * FROM profile WHERE pattern = @pattern";
+                sqliteCmd.Parameters.AddWithValue("@pattern", word ?? "");
+                using (System.Data.SQLite.SQLiteDataReader sqlite_datareader = sqliteCmd.ExecuteReader())
+                {
+                    // word doesn't exist
+                    if (!sqlite_datareader.Read())
+                    {
+                        // The reader must be closed before the same command is reused for the insert.
+                        sqlite_datareader.Close();
+                        sqliteCmd.CommandText = "INSERT INTO profile (keystrokes,pattern,hits,isCustom,timestamp) VALUES (@keystrokes,@pattern,1,1,0);";
+                        sqliteCmd.Parameters.AddWithValue("@keystrokes", word2char ?? "");
+                        sqliteCmd.ExecuteNonQuery();
+                        return true;
+                    }
+                    else
+                    {
+                        sqlite_datareader.Close();
+                    }
+                }
+                return false;
             }
-            else
-            {
-                sqlite_datareader.Close();
-            }
-            return false;
         }
     }
 }

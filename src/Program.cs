@@ -15,7 +15,8 @@ namespace yasaCS
         static void Main()
         {
             // Admin rights are required for the registry writes under HKLM; an unelevated start
-            // relaunches itself through the elevation prompt and exits.
+            // relaunches itself through the elevation prompt and exits, also when the prompt is
+            // declined.
             if (!IsAdministrator())
             {
                 // Restart program and run as admin
@@ -27,7 +28,13 @@ namespace yasaCS
                     // folder.
                     exeProcess.StartInfo.FileName = Path.Combine(Application.StartupPath,"yasaCS.exe");
                     exeProcess.StartInfo.UseShellExecute = true;
-                    exeProcess.Start();
+                    try
+                    {
+                        exeProcess.Start();
+                    }
+                    catch (System.ComponentModel.Win32Exception)
+                    {
+                    }
                 }
                 return;
             }

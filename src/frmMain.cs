@@ -512,13 +512,14 @@ namespace yasaCS
 				filename = Application.StartupPath + "\\yasa.txt";
 				using (StreamWriter writer = File.CreateText(filename))
 				{
-					if (txtSource.Text.Length < txtSource.MaxLength)
+					if (txtSource.Text.Length <= txtSource.MaxLength)
 					{
 						writer.WriteLine(txtSource.Text);
 					}
 				}
 				txtSourceFile.Text = filename;
 				returnCode = wrapper.DoSuffix(filename, encodingType, maxLength, false, out result);
+				filename = "";
 			}
 			else
 			{
@@ -604,7 +605,7 @@ namespace yasaCS
 					{
 						if (int.Parse(strDict[parts[0]]) < int.Parse(parts[1]))
 						{
-							strDict[parts[0]] += parts[1];
+							strDict[parts[0]] = parts[1];
 						}
 					}
 					else if (parts[0] != string.Empty)
@@ -748,13 +749,15 @@ namespace yasaCS
 			using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + appPath + "\\profile.db"))
 			{
 				connection.Open();
-				SQLiteCommand command = connection.CreateCommand();
-				// Rows with timestamp 0 are treated as this tool's entries, and all of them are
-				// removed.
-				command.CommandText = "DELETE FROM profile WHERE timestamp = 0";
-				command.ExecuteNonQuery();
-				command.CommandText = "SELECT * FROM profile WHERE timestamp = 0";
-				command.ExecuteReader();
+				using (SQLiteCommand command = connection.CreateCommand())
+				{
+					// Rows with timestamp 0 are treated as this tool's entries, and all of them are
+					// removed.
+					command.CommandText = "DELETE FROM profile WHERE timestamp = 0";
+					command.ExecuteNonQuery();
+					command.CommandText = "SELECT * FROM profile WHERE timestamp = 0";
+					command.ExecuteReader().Close();
+				}
 			}
 			resultBox.Items.Clear();
 			resultBox.Items.Add("詞庫清除完成。");

@@ -8,7 +8,7 @@ namespace yasaCS.Test
 {
     /// <summary>
     /// These tests need the input method installed and share the real profile.db in the Going32
-    /// folder, so the conflict tests rely on earlier runs having stored the same words.
+    /// folder, so Test_ConflictInDatabase relies on an earlier test or run having stored its word.
     /// </summary>
     [TestFixture]
     public class Test_GO9
@@ -100,9 +100,12 @@ namespace yasaCS.Test
             {
 
                 sqliteConn.Open();
+                // An earlier run against the same database stored this shorter word; remove it first.
+                SQLiteCommand sqliteCmd = sqliteConn.CreateCommand();
+                sqliteCmd.CommandText = "DELETE FROM profile WHERE pattern = @pattern";
+                sqliteCmd.Parameters.AddWithValue("@pattern", "雙重國籍");
+                sqliteCmd.ExecuteNonQuery();
                 actual = go9.toDatabase(sqliteConn, "雙重國籍", out word2char);
-                // Passes only while this shorter word is not yet stored; a second run against the
-                // same database returns false.
                 Assert.AreEqual(true, actual);
             }
         }

@@ -57,6 +57,15 @@ namespace yasaCS.Test
         }
 
         [Test]
+        public void Test_analysisOfFullTextBox()
+        {
+            RichTextBox txtSource = Find<RichTextBox>("txtSource");
+            txtSource.Text = "王大明很多錢，王大明".PadRight(txtSource.MaxLength, '。');
+            Find<Button>("btn_YASA").PerformClick();
+            Assert.AreEqual("2", form.strDict["王大明"]);
+        }
+
+        [Test]
         public void Test_search()
         {
             ListView filterView = Find<ListView>("filterView");
@@ -92,7 +101,6 @@ namespace yasaCS.Test
             {
                 connection.Open();
                 SQLiteCommand command = connection.CreateCommand();
-                command.CommandText = "INSERT INTO profile (keystrokes,pattern,hits,isCustom,timestamp) VALUES (@keystrokes1,@pattern1,@hits,@isCustom1,@timestamp1), (@keystrokes2,@pattern2,@hits,@isCustom2,@timestamp2)";
                 command.Parameters.AddWithValue("@keystrokes1", "ㄒㄩㄝˊ-ㄒㄧ");
                 command.Parameters.AddWithValue("@pattern1", "學習");
                 command.Parameters.AddWithValue("@isCustom1", 1);
@@ -102,6 +110,10 @@ namespace yasaCS.Test
                 command.Parameters.AddWithValue("@isCustom2", 0);
                 command.Parameters.AddWithValue("@timestamp2", 1700000000);
                 command.Parameters.AddWithValue("@hits", 1);
+                // Rows left by an earlier run against the same database go first.
+                command.CommandText = "DELETE FROM profile WHERE pattern IN (@pattern1,@pattern2)";
+                command.ExecuteNonQuery();
+                command.CommandText = "INSERT INTO profile (keystrokes,pattern,hits,isCustom,timestamp) VALUES (@keystrokes1,@pattern1,@hits,@isCustom1,@timestamp1), (@keystrokes2,@pattern2,@hits,@isCustom2,@timestamp2)";
                 command.ExecuteNonQuery();
 
                 Find<Button>("clearDatabasebtn").PerformClick();
