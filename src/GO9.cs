@@ -16,7 +16,7 @@ namespace yasaCS
         public delegate void GOVOC_install();
         public delegate void GOVOC_release();
 
-        GO9.GOVOC_convert2PhCSharp govoc_Cconvert2PhCSharp;
+        GO9.GOVOC_convert2PhCSharp govoc_convert2PhCSharp;
         GO9.GOVOC_setPath govoc_setPath;
         GO9.GOVOC_install govoc_install;
         GO9.GOVOC_release govoc_release;
@@ -41,14 +41,14 @@ namespace yasaCS
             string appPath = CONST_DEFAULT_INSTALL_DIR;
             try
             {
-                Microsoft.Win32.RegistryKey hkml = Microsoft.Win32.Registry.LocalMachine;
-                Microsoft.Win32.RegistryKey rkGoing9 = hkml.OpenSubKey(@"SOFTWARE\SelreLix\Going9", false);
+                Microsoft.Win32.RegistryKey hklm = Microsoft.Win32.Registry.LocalMachine;
+                Microsoft.Win32.RegistryKey rkGoing9 = hklm.OpenSubKey(@"SOFTWARE\SelreLix\Going9", false);
                 // Opening read-only returns null when the key is absent; the key is created so the
                 // lookup can be retried, which needs write access to HKLM.
                 if (rkGoing9 == null)
                 {
-                    hkml.CreateSubKey(@"SOFTWARE\SelreLix\Going9")?.Close();
-                    rkGoing9 = hkml.OpenSubKey(@"SOFTWARE\SelreLix\Going9", false);
+                    hklm.CreateSubKey(@"SOFTWARE\SelreLix\Going9")?.Close();
+                    rkGoing9 = hklm.OpenSubKey(@"SOFTWARE\SelreLix\Going9", false);
                 }
 
                 // still null after create a subkey
@@ -82,7 +82,7 @@ namespace yasaCS
         /// </summary>
         public string txtToSpeech(string text)
         {
-            govoc_Cconvert2PhCSharp = (GOVOC_convert2PhCSharp)dll.Invoke("GOVOC_convert2PhCSharp", typeof(GOVOC_convert2PhCSharp));
+            govoc_convert2PhCSharp = (GOVOC_convert2PhCSharp)dll.Invoke("GOVOC_convert2PhCSharp", typeof(GOVOC_convert2PhCSharp));
             govoc_setPath = (GOVOC_setPath)dll.Invoke("GOVOC_setPath", typeof(GOVOC_setPath));
             govoc_install = (GOVOC_install)dll.Invoke("GOVOC_install", typeof(GOVOC_install));
             govoc_release = (GOVOC_release)dll.Invoke("GOVOC_release", typeof(GOVOC_release));
@@ -104,7 +104,7 @@ namespace yasaCS
             string strKeystrokes = "";
             // The native side returns readings separated by spaces; each space becomes a dash, so
             // "愛我" gives "ㄞˋ-ㄨㄛˇ" once the trailing dash is trimmed.
-            strOut = govoc_Cconvert2PhCSharp(strText, strOut);
+            strOut = govoc_convert2PhCSharp(strText, strOut);
             strOut.ToCharArray();
             strKeystrokes = strOut.Replace(' ', '-');
 
