@@ -49,23 +49,9 @@ namespace yasaCS
         public Delegate Invoke(string APIName, Type t)
         {
 
-            Object obj = new Object();
+            IntPtr addr = GetProcAddress(hLib, APIName);
 
-            try
-            {
-
-                IntPtr addr = GetProcAddress(hLib, APIName);
-
-                obj = Marshal.GetDelegateForFunctionPointer(addr, t);
-
-            }
-
-            catch (Exception )
-            {
-                throw;
-            }
-
-            return (Delegate)obj;
+            return Marshal.GetDelegateForFunctionPointer(addr, t);
 
         }
 

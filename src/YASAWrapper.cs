@@ -19,8 +19,7 @@ namespace yasaCS
 		public int DoSuffix(string filepath, int type, int max_len, bool doTCF, out string outUTF8Str)
 		{
 			IntPtr resultPtr;
-			int returnCode = -1;
-			returnCode = getTF(filepath, type, max_len, out resultPtr);
+			int returnCode = getTF(filepath, type, max_len, out resultPtr);
 			outUTF8Str = Encoding.UTF8.GetString(Encoding.Unicode.GetBytes(Marshal.PtrToStringUni(resultPtr)));
 			return returnCode;
 		}
