@@ -641,7 +641,7 @@ namespace yasaCS
 		private void output_Click(object sender, EventArgs e)
 		{
 			GO9 go9 = new GO9();
-			string suffix;
+			string keystrokes;
 			// This is the same profile.db that clearDatabasebtn_Click deletes from.
 			using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + appPath + "\\profile.db"))
 			{
@@ -652,9 +652,9 @@ namespace yasaCS
 					{
 						if (item.Checked)
 						{
-							if (go9.toDatabase(connection, item.Text, out suffix))
+							if (go9.toDatabase(connection, item.Text, out keystrokes))
 							{
-								resultBox.Items.Insert(0, "「" + item.Text + suffix + "」已新增至詞庫。");
+								resultBox.Items.Insert(0, "「" + item.Text + keystrokes + "」已新增至詞庫。");
 							}
 							else
 							{
@@ -670,9 +670,9 @@ namespace yasaCS
 					{
 						if (item.Checked)
 						{
-							if (go9.toDatabase(connection, item.Text, out suffix))
+							if (go9.toDatabase(connection, item.Text, out keystrokes))
 							{
-								resultBox.Items.Insert(0, "「" + item.Text + suffix + "」已新增至詞庫。");
+								resultBox.Items.Insert(0, "「" + item.Text + keystrokes + "」已新增至詞庫。");
 							}
 							else
 							{
