@@ -23,10 +23,10 @@ namespace yasaCS.Test
     }
 
     /// <summary>
-    /// The jobs of frmMain, through its own controls and buttons; needs an X display.
+    /// frmMain's analysis, search and buttons, through its own controls; needs an X display.
     /// </summary>
     [TestFixture]
-    public class Test_Jobs
+    public class Test_frmMain
     {
         frmMain form;
 
