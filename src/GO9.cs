@@ -151,10 +151,6 @@ namespace yasaCS
                         sqliteCmd.ExecuteNonQuery();
                         return true;
                     }
-                    else
-                    {
-                        sqlite_datareader.Close();
-                    }
                 }
                 return false;
             }
