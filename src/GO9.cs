@@ -87,7 +87,7 @@ namespace yasaCS
             govoc_install = (GOVOC_install)dll.Invoke("GOVOC_install", typeof(GOVOC_install));
             govoc_release = (GOVOC_release)dll.Invoke("GOVOC_release", typeof(GOVOC_release));
 
-            // hack nasty ANTI-PATTERN because of govcsc's fatal design
+            // hack nasty ANTI-PATTERN because of govc32sc's fatal design
             if (GetGoing9InstallDir().EndsWith(Path.DirectorySeparatorChar.ToString()))
             {
                 govoc_setPath(GetGoing9InstallDir());
