@@ -16,10 +16,10 @@ namespace yasaCS
         public delegate void GOVOC_install();
         public delegate void GOVOC_release();
 
-        GO9.GOVOC_convert2PhCSharp govoc_convert2PhCSharp;
-        GO9.GOVOC_setPath govoc_setPath;
-        GO9.GOVOC_install govoc_install;
-        GO9.GOVOC_release govoc_release;
+        GOVOC_convert2PhCSharp govoc_convert2PhCSharp;
+        GOVOC_setPath govoc_setPath;
+        GOVOC_install govoc_install;
+        GOVOC_release govoc_release;
 
         /// <summary>
         /// The path is resolved when the object is built, so a later registry change only affects
