@@ -100,11 +100,10 @@ namespace yasaCS
             govoc_install();
 
             string strOut = "";
-            string strKeystrokes = "";
             // The native side returns readings separated by spaces; each space becomes a dash, so
             // "愛我" gives "ㄞˋ-ㄨㄛˇ" once the trailing dash is trimmed.
             strOut = govoc_convert2PhCSharp(text, strOut);
-            strKeystrokes = strOut.Replace(' ', '-');
+            string strKeystrokes = strOut.Replace(' ', '-');
 
             strKeystrokes = strKeystrokes.TrimEnd(new char[] { '-' });
 
