@@ -33,9 +33,9 @@ namespace yasaCS.Test
         public void Test_WordtoDatabase()
         {
             string strGoing32AppDataDir = GO9.GetAppDataGoing32Dir();
-            string strSqlDriverPath = "Data Source=" + strGoing32AppDataDir + @"\profile.db";
+            string strConnectionString = "Data Source=" + strGoing32AppDataDir + @"\profile.db";
             string word2char;
-            using (SQLiteConnection sqliteConn = new SQLiteConnection(strSqlDriverPath))
+            using (SQLiteConnection sqliteConn = new SQLiteConnection(strConnectionString))
             {
 
                 sqliteConn.Open();
@@ -54,9 +54,9 @@ namespace yasaCS.Test
         public void Test_CharInDatabase()
         {
             string strGoing32AppDataDir = GO9.GetAppDataGoing32Dir();
-            string strSqlDriverPath = "Data Source=" + strGoing32AppDataDir + @"\profile.db";
+            string strConnectionString = "Data Source=" + strGoing32AppDataDir + @"\profile.db";
             string word2char;
-            using (SQLiteConnection sqliteConn = new SQLiteConnection(strSqlDriverPath))
+            using (SQLiteConnection sqliteConn = new SQLiteConnection(strConnectionString))
             {
 
                 sqliteConn.Open();
@@ -75,10 +75,10 @@ namespace yasaCS.Test
         public void Test_ConflictInDatabase()
         {
             string strGoing32AppDataDir = GO9.GetAppDataGoing32Dir();
-            string strSqlDriverPath = "Data Source=" + strGoing32AppDataDir + @"\profile.db";
+            string strConnectionString = "Data Source=" + strGoing32AppDataDir + @"\profile.db";
             string word2char;
             bool actual;
-            using (SQLiteConnection sqliteConn = new SQLiteConnection(strSqlDriverPath))
+            using (SQLiteConnection sqliteConn = new SQLiteConnection(strConnectionString))
             {
 
                 sqliteConn.Open();
@@ -93,10 +93,10 @@ namespace yasaCS.Test
         public void Test_ConflictInDatabase2()
         {
             string strGoing32AppDataDir = GO9.GetAppDataGoing32Dir();
-            string strSqlDriverPath = "Data Source=" + strGoing32AppDataDir + @"\profile.db";
+            string strConnectionString = "Data Source=" + strGoing32AppDataDir + @"\profile.db";
             string word2char;
             bool actual;
-            using (SQLiteConnection sqliteConn = new SQLiteConnection(strSqlDriverPath))
+            using (SQLiteConnection sqliteConn = new SQLiteConnection(strConnectionString))
             {
 
                 sqliteConn.Open();
