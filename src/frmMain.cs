@@ -490,7 +490,7 @@ namespace yasaCS
 		private void btn_YASA_Click(object sender, EventArgs e)
 		{
 			string result;
-			int returnCode = -1;
+			int returnCode;
 			// 1 is passed to getTF as utf8_enable. UTF-8 is the only radio option and starts
 			// checked.
 			int encodingType = rBtnUTF8.Checked ? 1 : 0;
