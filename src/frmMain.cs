@@ -555,7 +555,7 @@ namespace yasaCS
 		public void GenerateListView(string str)
 		{
 			Filter filter = new Filter();
-			bool passed = true;
+			bool passed;
 			lvResult.Items.Clear();
 			string[] lines = str.Split("\n".ToCharArray());
 			string cleaned;
